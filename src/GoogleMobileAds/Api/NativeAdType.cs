@@ -1,0 +1,2 @@
+namespace GoogleMobileAds.Api{public enum NativeAdType{CustomTemplate/// The custom native ad template type.
+}}

@@ -1,0 +1,107 @@
+using UnityEngine;
+
+public class SmallCrit : MonoBehaviour
+{
+    private bool isActive;
+    private float abitityTime = 30;
+    public Upgrade myUpgrade;
+    private float cooldown = 1800;
+
+    public UIButton[] myBtns;
+
+    public UI2DSprite[] myFades;
+    public UILabel[] myCDs;
+
+    public BigCrit myPremium;
+
+    void Start()
+    {
+        isActive = false;
+
+        abitityTime = PlayerPrefs.GetFloat("SmallCritLeft", 0);
+        if (abitityTime > 0)
+        {
+            isActive = true;
+        }
+
+        cooldown = PlayerPrefs.GetFloat("SmallCritCD", 0);
+        if (cooldown <= 0)
+        {
+            foreach (UIButton ui in myBtns) ui.isEnabled = true;
+        }
+        else
+        {
+            foreach (UIButton ui in myBtns) ui.isEnabled = false;
+        }
+    }
+
+    public void ActivateMe()
+    {
+        SoundPlayer.Instance.PlaySound(SoundPlayer.Instance.sounds["Bonus"]);
+        isActive = true;
+        abitityTime = 30;
+        foreach (UIButton ui in myBtns) ui.isEnabled = false;
+        cooldown = 1800;
+
+
+        AchieveManager.Instance.AddLevel(AchieveManager.Type.PowerUps, 1);
+    }
+
+    private void Save()
+    {
+        PlayerPrefs.SetFloat("SmallCritCD", cooldown);
+        PlayerPrefs.SetFloat("SmallCritLeft", abitityTime);
+    }
+
+    void Update()
+    {
+        cooldown -= Time.deltaTime;
+
+        Save();
+
+        foreach (UI2DSprite fade in myFades)
+        {
+            fade.fillAmount = cooldown / 1800;
+        }
+
+        if (!myPremium.isActive)
+        {
+            abitityTime -= Time.deltaTime;
+            if (abitityTime <= 0)
+            {
+                isActive = false;
+                foreach (UILabel l in myCDs) l.gameObject.SetActive(false);
+            }
+            else
+            {
+                foreach (UILabel l in myCDs)
+                {
+                    l.gameObject.SetActive(true);
+                    l.text = abitityTime.ToString("0");
+                }
+            }
+
+            if (cooldown <= 0)
+            {
+                foreach (UIButton ui in myBtns) ui.isEnabled = true;
+            }
+            if (isActive)
+            {
+                GameController.Instance.ApplyCrit1(10 + 0.1f * myUpgrade.level);
+            }
+            else
+            {
+                GameController.Instance.ApplyCrit1(0);
+            }
+        }
+        else
+        {
+            GameController.Instance.ApplyCrit1(0);
+        }
+
+        foreach (UIButton ui in myBtns)
+        {
+            ui.gameObject.SetActive(myUpgrade.level > 0 && (cooldown >= 1770 || cooldown <= 0) && !myPremium.isActive);
+        }
+    }
+}
