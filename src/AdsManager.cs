@@ -70,6 +70,7 @@ public class AdsManager : MonoBehaviour
 
 	private void Update()
 	{
+		EarthMoon();
 		if (EraManager.Instance.currentLevel >= 30)
 		{
 			Professor();

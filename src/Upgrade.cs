@@ -335,7 +335,7 @@ public class Upgrade : MonoBehaviour
 
     public void UpdateBoost()
     {
-        if (CheckMoney())
+        if (group != UpgradeManager.Group.premium && CheckMoney())
         {
             GameController.Instance.SpendMoney(cost);
 
