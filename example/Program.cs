@@ -65,18 +65,24 @@ public static class Program
         return true;
     }
 
-    /// <summary>An object by name or by the end of its '/' path; NAME#N is the N-th such object.</summary>
+    /// <summary>An object by name or by the end of its '/' path; NAME#N is the N-th child of that name.</summary>
     public static GameObject Find(string path)
     {
         var names = path.Split('/');
-        int nth = 0;
-        var last = names[^1].Split('#');
-        if (last.Length == 2) nth = int.Parse(last[1]);
-        names[^1] = last[0];
         return All(Engine.Roots)
-            .Where(go => PathNames(go).TakeLast(names.Length).SequenceEqual(names) && PathNames(go).Count() >= names.Length)
+            .Where(go => Matches(go, names, names.Length - 1))
             .OrderBy(go => !go.activeInHierarchy)
-            .Skip(nth).FirstOrDefault();
+            .FirstOrDefault();
+    }
+
+    static bool Matches(GameObject go, string[] names, int i)
+    {
+        if (i < 0) return true;
+        var parent = go.transform.parent;
+        var twins = parent == null ? new List<GameObject> { go } : Children(parent.gameObject).Where(c => c.name == go.name).ToList();
+        var name = names[i].Split('#');
+        if (go.name != name[0] || name.Length == 2 && twins.IndexOf(go) != int.Parse(name[1])) return false;
+        return i == 0 || parent != null && Matches(parent.gameObject, names, i - 1);
     }
 
     static IEnumerable<GameObject> All(IEnumerable<GameObject> roots) =>

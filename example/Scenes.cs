@@ -607,6 +607,7 @@ public static class Scenes
 
         var cardPanel = tabSwitcher.panels[4].transform;
         var cardPrefab = Sprite("Card", prefabs).gameObject;
+        cardPrefab.GetComponent<UI2DSprite>().sprite2D = S("card_empty");
         cardPrefab.AddComponent<UIDragScrollView>();
         cardPrefab.AddComponent<Card>();
         var cardTable = Obj("Table", cardPanel).AddComponent<UITable>();
