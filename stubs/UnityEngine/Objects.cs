@@ -33,8 +33,6 @@ namespace UnityEngine
         }
 
         public static void Destroy(Object obj, float t = 0f) => Engine.Destroy(obj, t);
-
-        public override string ToString() => name;
     }
 
     public sealed class GameObject : Object
