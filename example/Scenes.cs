@@ -568,7 +568,7 @@ public static class Scenes
         achievePrefab.AddComponent<UIWidget>().height = 120;
         achievePrefab.AddComponent<UIDragScrollView>();
         var achieve = achievePrefab.AddComponent<Achieve>();
-        achieve.levels = new float[5];
+        achieve.levels = new float[] { 100, 1000, 10000, 100000, 1000000 };
         achieve.btnGet = Button("Get", achievePrefab.transform, achieve, "GetReward").gameObject;
         achieve.icon = Sprite("Icon", achievePrefab.transform);
         achieve.label = Label("Label", achievePrefab.transform);

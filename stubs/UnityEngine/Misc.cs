@@ -118,7 +118,10 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        public void Simulate(float t, bool withChildren, bool restart) { }
+        /// <summary>How far the particles have run.</summary>
+        public float time;
+
+        public void Simulate(float t, bool withChildren, bool restart) => time = restart ? t : time + t;
     }
 
     public class ParticleSystemRenderer : Component
