@@ -293,6 +293,11 @@ public class MetaTests : Play
         float y = Find("Pet0").transform.localPosition.y;
         Wait(0.1f);
         Assert.NotEqual(y, Find("Pet0").transform.localPosition.y);
+        Click("BigSpeed");
+        Time.timeScale = 0;
+        Engine.Frame();
+        Time.timeScale = 1;
+        Assert.True(Get<ParticleSystem>("BigSpeedEffect").time > 0);
     }
 
     [Fact]
