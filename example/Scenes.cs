@@ -342,7 +342,7 @@ public static class Scenes
         var raceStatus = Sprite("RaceStatus", top, 0, 20);
         raceStatus.width = 500;
         raceStatus.height = 20;
-        var bossButton = Obj("BossButton", top, 250, -60, false);
+        var bossButton = Obj("BossButton", top, 250, -60);
         var bossRace = Button("BossRace", bossButton.transform, finishLine, "GoBoss").gameObject;
         var bossLeave = Button("BossLeave", bossButton.transform, finishLine, "NoBoss").gameObject;
         era.currentEra = Sprite("CurrentEra", top, -300, -20);
