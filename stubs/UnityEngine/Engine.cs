@@ -54,10 +54,10 @@ namespace UnityEngine
         public static void Frame()
         {
             frame++;
-            time += Step * Time.timeScale;
+            time += Time.deltaTime;
             RunStarts();
             Broadcast("FixedUpdate", true);
-            Physics.Simulate(Step * Time.timeScale);
+            Physics.Simulate(Time.deltaTime);
             Broadcast("Update", true);
             RunCoroutines();
             foreach (var d in delayed.Where(d => d.at <= time + 1e-9).ToList())
