@@ -474,7 +474,7 @@ public static class Scenes
         var five = Sprite("FiveCrystals", shop).gameObject.AddComponent<FiveCrystals>();
         five.fader = Sprite("Fade", five.transform).gameObject;
         Box(five.fader, 100, 100);
-        five.cdText = Label("FiveCrystalsTime", shop);
+        five.cdText = Label("FiveCrystalsTime", five.fader.transform);
         five.confirmation = Confirm("FiveCrystalsConfirm", root, five);
 
         var daily = Popup("DailyReward", root);
@@ -639,7 +639,7 @@ public static class Scenes
         var hallow = hallowButton.gameObject.AddComponent<HallowCD>();
         hallow.fader = Sprite("Fade", hallowButton.transform).gameObject;
         Box(hallow.fader, 100, 100);
-        hallow.cdText = Label("HalloweenTime", top);
+        hallow.cdText = Label("HalloweenTime", hallow.fader.transform);
         var hallowBack = Button("HallowBack", top, era, "DisableBonusLevel").gameObject;
         Obj("CheatNext", top).AddComponent<CheatButton>().num = 1;
         Obj("CheatPrev", top).AddComponent<CheatButton>().num = -1;

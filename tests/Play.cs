@@ -10,6 +10,7 @@ public abstract class Play
 {
     protected Play()
     {
+        Engine.Quit();
         PlayerPrefs.UseFile(null);
         UnityEngine.Random.InitState(7);
         Scenes.Register();
