@@ -84,6 +84,30 @@ public class RewardTests : Play
     }
 
     [Fact]
+    public void TeleportGoldRainFiftyTapsAndAutoTapsRunLocked()
+    {
+        Start();
+        int level = EraManager.Instance.currentLevel;
+        Assert.True(Engine.Click(Find("Teleport")));
+        Assert.Equal(1900, Game.finishSprite.leftAnchor.absolute);
+        Assert.Equal(1900 - Game.levelDistance, Game.startSprite.leftAnchor.absolute);
+        Wait(0.1f);
+        Assert.Equal(level + 1, EraManager.Instance.currentLevel);
+        Assert.False(Click("Teleport"));
+        Assert.True(Click("GoldRain"));
+        Wait(1);
+        var rain = Enumerable.Range(0, 200).Select(i => Find("Coin(Clone)#" + i)).TakeWhile(c => c != null);
+        Assert.InRange(rain.Count(c => c.GetComponent<CoinJump>().x == 100), 9, 11);
+        Assert.False(Click("GoldRain"));
+        Assert.True(Click("FiftyTaps"));
+        Wait(30.1f);
+        Assert.Equal(450, Game.totalClicks);
+        Assert.True(Click("AutoTaps"));
+        Assert.True(Get<TapTap>("TapTap").isActive);
+        Assert.Equal(4f, Achieve(AchieveManager.Type.PowerUps));
+    }
+
+    [Fact]
     public void DoubleMoneyAfterVideo()
     {
         Start();
