@@ -130,7 +130,7 @@ public static class Scenes
         }).ToArray();
     }
 
-    static CarJumping Racer(string name, Transform parent, bool isPlayer, float laneY)
+    static CarJumping RaceCar(string name, Transform parent, bool isPlayer, float laneY)
     {
         var lane = Obj(name + "Lane", parent, 0, laneY).transform;
         var racer = Obj(name, lane);
@@ -169,15 +169,15 @@ public static class Scenes
         }
     }
 
-    const UpgradeManager.Group Racer_ = UpgradeManager.Group.racer, Booster = UpgradeManager.Group.boosters,
+    const UpgradeManager.Group Racer = UpgradeManager.Group.racer, Booster = UpgradeManager.Group.boosters,
         Premium = UpgradeManager.Group.premium, Car = UpgradeManager.Group.car, Common = UpgradeManager.Group.common, Pet = UpgradeManager.Group.pets;
 
     /// <summary>The upgrade table: racer, booster, premium, car, common and pet rows; each type distinct.</summary>
     static readonly Row[] Rows =
     {
-        new Row(Racer_, "Tap Power", 0, 300, 10, 1.1f, 1, 1.1f),
-        new Row(Racer_, "Engine", 1, 100, 100, 1.15f, 2, 1.1f),
-        new Row(Racer_, "Turbo", 2, 100, 1000, 1.2f, 5, 1.1f),
+        new Row(Racer, "Tap Power", 0, 300, 10, 1.1f, 1, 1.1f),
+        new Row(Racer, "Engine", 1, 100, 100, 1.15f, 2, 1.1f),
+        new Row(Racer, "Turbo", 2, 100, 1000, 1.2f, 5, 1.1f),
         new Row(Booster, "Booster I", 3, 50, 500, 1.25f, 1, 0.5f),
         new Row(Booster, "Booster II", 4, 50, 5000, 1.25f, 2, 0.5f),
         new Row(Booster, "Booster III", 5, 50, 50000, 1.25f, 3, 0.5f),
@@ -266,8 +266,8 @@ public static class Scenes
         screenWidget.height = 1280;
         var coins = screen.AddComponent<CoinTweener>();
         var race = Obj("Race", screen.transform, 0, -200).transform;
-        var hero = Racer("Hero", race, true, -40);
-        var enemy = Racer("Enemy", race, false, 40);
+        var hero = RaceCar("Hero", race, true, -40);
+        var enemy = RaceCar("Enemy", race, false, 40);
         var track = Obj("Track", race, -1800).transform;
         var startGo = Sprite("Start", track).gameObject;
         var finishGo = Sprite("Finish", track).gameObject;
@@ -382,7 +382,7 @@ public static class Scenes
         gc.petTitle = Label("PetTitle", upgradeTable.transform, "Pets").gameObject;
         var groups = Rows.GroupBy(r => r.group).ToDictionary(g => g.Key,
             g => g.Select(r => UpgradeRow(upgradeManager, r, g.Key == Premium ? premiumTable.transform : upgradeTable.transform)).ToList());
-        gc.upgrades = groups[Racer_];
+        gc.upgrades = groups[Racer];
         gc.boosterUpgrades = groups[Booster];
         gc.premiumUpgrades = groups[Premium];
         gc.carUpgrades = groups[Car];
@@ -399,10 +399,6 @@ public static class Scenes
             SetPrivate(pet, "myPet", Sprite("PetSprite", pet.transform, active: false).gameObject);
             SetPrivate(pet, "myUpgrade", gc.petUpgrades[i]);
         }
-        upgradeManager.progressBack1 = S("progress_back1");
-        upgradeManager.progressBack2 = S("progress_back2");
-        upgradeManager.progressFill1 = S("progress_fill1");
-        upgradeManager.progressFill2 = S("progress_fill2");
 
         // Power-ups: the small ones unlocked by the premium upgrades, and their premium twins.
         var powers = Obj("PowerUps", screen.transform, -300, 300).transform;
@@ -443,7 +439,6 @@ public static class Scenes
         autoTaps.taptap = tapTap;
         Button("AutoTaps", powers, autoTaps, "ActivateAutoTaps");
         finishLine.goldRain = goldRain;
-        startLine.goldRain = goldRain;
 
         // Prize menu: gold, crystals or both, and Get.
         var prizeMenuGo = Obj("PrizeMenu", root);
@@ -516,10 +511,10 @@ public static class Scenes
         rouletteManager.roulette = roulette;
         rouletteManager.gold = S("roulette_gold");
         rouletteManager.crystals = S("roulette_crystals");
-        var money_ = RewardManager.RewardType.money;
-        var crystal_ = RewardManager.RewardType.crystals;
-        rouletteManager.items = new[] { (money_, 20, 1), (crystal_, 15, 2), (money_, 15, 2), (crystal_, 10, 3),
-            (money_, 15, 5), (crystal_, 10, 5), (crystal_, 5, 1), (money_, 10, 10) }
+        var gold = RewardManager.RewardType.money;
+        var gems = RewardManager.RewardType.crystals;
+        rouletteManager.items = new[] { (gold, 20, 1), (gems, 15, 2), (gold, 15, 2), (gems, 10, 3),
+            (gold, 15, 5), (gems, 10, 5), (gems, 5, 1), (gold, 10, 10) }
             .Select(i => new RouletteManager.RouletteItem { type = i.Item1, chance = i.Item2, quantity = i.Item3 }).ToArray();
 
         // Offline money popup: x1 free, x2 after a video, x3 for crystals.
