@@ -245,7 +245,7 @@ public static class Scenes
         var root = Root();
 
         // Managers, in the order their Awake and Start need each other.
-        var admob = Obj("AdMob", root).AddComponent<AdMob>();
+        Obj("AdMob", root).AddComponent<AdMob>();
         var soundGo = Obj("SoundPlayer", root);
         var sound = soundGo.AddComponent<SoundPlayer>();
         sound.oneShotSoundsSource = soundGo.GetComponent<AudioSource>();
@@ -271,7 +271,7 @@ public static class Scenes
         var track = Obj("Track", race, -1800).transform;
         var startGo = Sprite("Start", track).gameObject;
         var finishGo = Sprite("Finish", track).gameObject;
-        var startLine = startGo.AddComponent<MoveFinish>();
+        startGo.AddComponent<MoveFinish>();
         var finishLine = finishGo.AddComponent<MoveFinish>();
         finishLine.isFinish = true;
         finishLine.startLine = startGo.GetComponent<UI2DSprite>();
@@ -281,7 +281,7 @@ public static class Scenes
         var gc = Obj("GameController", root).AddComponent<GameController>();
         var era = Obj("EraManager", root).AddComponent<EraManager>();
         var upgradeManager = Obj("UpgradeManager", root).AddComponent<UpgradeManager>();
-        var rewardManager = Obj("RewardManager", root).AddComponent<RewardManager>();
+        Obj("RewardManager", root).AddComponent<RewardManager>();
         var adsManager = Obj("AdsManager", root).AddComponent<AdsManager>();
         var rvc = Obj("RewardedVideoController", root).AddComponent<RewardedVideoController>();
         var prefabs = Obj("Prefabs", root, active: false).transform;
