@@ -100,7 +100,7 @@ namespace UnityEngine
         }
 
         /// <summary>Calls the named method, public or private, if the component's class has it.</summary>
-        public static void Send(Component c, string message, params object[] args)
+        internal static void Send(Component c, string message, params object[] args)
         {
             var type = c.GetType();
             var key = (type, message, args.Length);
