@@ -235,16 +235,8 @@ namespace UnityEngine
 
         static void DestroyNow(Object obj)
         {
-            if (!obj) return;
-            if (obj is Component comp)
-            {
-                Disable(comp);
-                if (comp.awoken) Send(comp, "OnDestroy");
-                comp.destroyed = true;
-                comp.go.components.Remove(comp);
-                return;
-            }
-            var go = (GameObject)obj;
+            // The game destroys whole objects only.
+            if (!(obj is GameObject go) || go.destroyed) return;
             foreach (var child in go.transform.children.ToList()) DestroyNow(child.gameObject);
             foreach (var c in go.components.ToList())
             {
