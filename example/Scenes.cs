@@ -674,13 +674,14 @@ public static class Scenes
         var lockList = new ListOfList();
         foreach (var type in new[] { TypeOfLock.Simple, TypeOfLock.Shop })
         {
-            var itemButton = Button(type + "Item", lockShop.transform);
-            var item = itemButton.gameObject.AddComponent<LockItem>();
-            Wire(itemButton, item, "ShowLockDialog");
+            var item = Sprite(type + "Item", lockShop.transform).gameObject.AddComponent<LockItem>();
             item.typeLock = type;
             item.lockOnStart = true;
             item.useGlobalLock = false;
-            item.localLockUI = Sprite("Lock", item.transform).gameObject;
+            // The overlay starts hidden (InitLockItem shows it for a locked item) and takes the touch.
+            var overlay = Button("Lock", item.transform, item, "ShowLockDialog");
+            overlay.gameObject.SetActive(false);
+            item.localLockUI = overlay.gameObject;
             lockList.listItems.Add(new ListItem { lockItem = item });
         }
         rvc.lockItems.Add(lockList);

@@ -222,7 +222,7 @@ public class MetaTests : Play
     {
         Start();
         Click("LockShopOpen");
-        Click("SimpleItem");
+        Assert.True(Click("SimpleItem/Lock"));
         Assert.True(Shown("SimpleLockDialog"));
         Assert.Contains("[ad] rewarded video shown", Printed(() => Click("SimpleLockDialog/Yes")));
         Assert.False(Shown("SimpleItem/Lock"));
@@ -232,15 +232,22 @@ public class MetaTests : Play
         Assert.Equal("+500", Text("RewardDialog/Amount"));
         Click("RewardDialog/Yes");
         Assert.Equal(500, Rvc.currency);
-        Click("ShopItem");
+        Click("ShopItem/Lock");
         Assert.Equal("100", Text("ShopLockDialog/Price"));
         Click("ShopLockDialog/Yes");
         Assert.Equal("400", Text("LockShop/Currency"));
         Assert.False(Shown("ShopItem/Lock"));
+        Assert.False(Click("ShopItem/Lock"));
         Click("VideoReward");
         Assert.Equal("+2500", Text("RewardDialog/Amount"));
         Click("RewardDialog/Yes");
         Assert.Equal(2900, PlayerPrefs.GetInt("shopcurrency"));
+        Restart();
+        Click("LockShopOpen");
+        foreach (var item in new[] { "SimpleItem", "ShopItem" })
+            Assert.False(Click(item + "/Lock"), item);
+        Assert.False(Shown("ShopLockDialog"));
+        Assert.Equal("2900", Text("LockShop/Currency"));
     }
 
     [Fact]
@@ -341,7 +348,7 @@ public class MetaTests : Play
         PlayerPrefs.SetInt("shopcurrency", 99);
         Start();
         Click("LockShopOpen");
-        Click("ShopItem");
+        Click("ShopItem/Lock");
         Assert.Equal("-100", Text("ShopLockDialog/BuyPrice"));
         Assert.Contains("♪ Click", Printed(() => Click("ShopLockDialog/Yes")));
         Assert.Equal(99, Rvc.currency);
