@@ -1,6 +1,6 @@
 // Stand-in for the AdMob ad service: it shows no real video. ShowVideoBanner prints that a
 // rewarded video was shown and raises OnRewardedVideoShown, or raises OnRewardedVideoNotShown
-// while videoReady says no video is ready.
+// while videoReady says no video is ready (ADMOB_VIDEO_READY=0 at start).
 using System;
 using UnityEngine;
 
@@ -11,7 +11,7 @@ public class AdMob : MonoBehaviour
     public static event Action OnRewardedVideoNotShown;
 
     public bool useRewardBasedVideo = true;
-    public bool videoReady = true;
+    public bool videoReady = Environment.GetEnvironmentVariable("ADMOB_VIDEO_READY") != "0";
 
     void Awake()
     {
