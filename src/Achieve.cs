@@ -132,6 +132,10 @@ public class Achieve : MonoBehaviour
 			{
 				label.text = achieveName + ": " + UIController.Instance.MoneyParser(levels[4]) + "/" + UIController.Instance.MoneyParser(levels[4]);
 			}
+			if (type == AchieveManager.Type.TimeInGame)
+			{
+				label.text = achieveName + ": " + UIController.Instance.TimeParser(levels[4]) + "/" + UIController.Instance.TimeParser(levels[4]);
+			}
 			for (int j = 0; j < dots.Length; j++)
 			{
 				dots[j].SetActive(value: true);

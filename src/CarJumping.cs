@@ -117,7 +117,7 @@ public class CarJumping : MonoBehaviour
 
 		if (wheels)
 			foreach (var wh in wheels.wheels)
-				wh.to.y -= wh.from.y - 3f;
+				wh.to.y = wh.from.y - 3f;
 
 		if (!isPlayer)
 		{

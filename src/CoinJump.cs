@@ -61,7 +61,7 @@ public class CoinJump : MonoBehaviour
 	
 	public void DestroyCoin()
 	{
-		transform.position.Set(0,0,0);
+		transform.position = new Vector3(0,0,0);
 		this.gameObject.SetActive(false);
 		ct.inactiveCoins.Add(this);
 		ct.activeCoins.Remove(this);
@@ -120,7 +120,10 @@ public class CoinJump : MonoBehaviour
 				{
 					GameController.Instance.AddTapMoney(x);
 				}
-				Destroy(gameObject);
+				if (ct.activeCoins.Contains(this))
+					DestroyCoin();
+				else
+					Destroy(gameObject);
 			}
 		}
 		else

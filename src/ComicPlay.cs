@@ -36,7 +36,7 @@ public class ComicPlay : MonoBehaviour
     private void OnClick()
     {
         if (!canClick) return;
-        if (clicks > 1)
+        if (clicks > 0)
         {
             UIController.Instance.EndComic();
             PlayerPrefs.SetInt("Comic", 1);
@@ -49,6 +49,7 @@ public class ComicPlay : MonoBehaviour
             frames[3].SetActive(true);
             frames[4].SetActive(true);
             frames[5].SetActive(true);
+            canClick = false;
             StartCoroutine(CanClick());
             clicks++;
         }

@@ -44,8 +44,9 @@ public class EraManager : MonoBehaviour
 
     private int FindEra()
     {
+        var level = currentLevel - 14300 * (replays - 1);
         for (var i = 1; i < requiredLevel.Length; i++)
-            if (currentLevel >= requiredLevel[i - 1]*11 && currentLevel < requiredLevel[i] *11)
+            if (level >= requiredLevel[i - 1]*11 && level < requiredLevel[i] *11)
                 return i;
         return 0;
     }

@@ -465,19 +465,21 @@ public class GameController : MonoBehaviour
         UpdateGUI(true);
     }
 
+    //summed boost of our common upgrades, added to the era boost
+    private float upgradesBoost;
+
     private void UpdatePassiveBoost()
     {
-        globalPassiveBoost = Mathf.Pow(2, EraManager.Instance.eraNum + 20 * (EraManager.Instance.replays - 1)) * Mathf.Pow(2, EraManager.Instance.eraStatus);
+        globalPassiveBoost = upgradesBoost + Mathf.Pow(2, EraManager.Instance.eraNum + 20 * (EraManager.Instance.replays - 1)) * Mathf.Pow(2, EraManager.Instance.eraStatus);
     }
 
     public void UpdateUpgrades()
     {
-        float upgradesBoost = 0;
+        upgradesBoost = 0;
         foreach (Upgrade u in upgrades)
         {
             upgradesBoost += u.upgradeBoost;
         }
-        globalPassiveBoost = upgradesBoost;
         UpdatePassiveBoost();
 
         float speed = 0;

@@ -12,6 +12,7 @@ public class GoldRain : MonoBehaviour {
     Vector3 coinPos;
     float maxLength;
     public bool isActive;
+    int rains;
     // Use this for initialization
     void Start () {
         isActive = false;
@@ -56,15 +57,17 @@ public class GoldRain : MonoBehaviour {
     IEnumerator Disable()
     {
         yield return new WaitForSeconds(30.0f);
-        isActive = false;
+        if (--rains == 0)
+            isActive = false;
     }
 
     /// <summary>
-    /// isActive lasts 30 s, but the buttons unlock after the 10 s cooldown.
+    /// isActive lasts 30 s after the last rain, but the buttons unlock after the 10 s cooldown.
     /// </summary>
     public void ActivateGoldRain()
     {
         isActive = true;
+        rains++;
         StartCoroutine(Disable());
         cooldown = 10;
         foreach (UIButton button in myBtns)

@@ -88,6 +88,8 @@ public class ProfessorReward :MonoBehaviour {
     }
 
     public void Click() {
+        AdMob.OnRewardedVideoShown -= AfterAds;
+        AdMob.OnRewardedVideoNotShown -= AbortedAds;
         AdMob.OnRewardedVideoShown += AfterAds;
         AdMob.OnRewardedVideoNotShown += AbortedAds;
         RewardedVideoController.Instance.ShowVideoBanner();

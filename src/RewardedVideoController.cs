@@ -510,7 +510,8 @@ public class RewardedVideoController : MonoBehaviour {
 
     /// <summary>
     /// The lock item is detached so its Unlock listener is not fired by this reward's video. It is
-    /// restored only on the Free path, so after a Video reward no lock item is current.
+    /// restored, with that listener, only on the Free path, so after a Video reward no lock item is
+    /// current.
     /// </summary>
     public void RewardDialogYes()
     {
@@ -530,8 +531,12 @@ public class RewardedVideoController : MonoBehaviour {
             CloseRewardDialog();
             PlaySuccess();
 
-            // Restore current lock item
+            // Restore current lock item, and the Unlock listener that ClearLockItem removed
             currentLockItem = l;
+            if (l != null && l.typeLock == TypeOfLock.Simple)
+            {
+                AdMob.OnRewardedVideoShown += l.Unlock;
+            }
         }
     }
 
@@ -585,9 +590,9 @@ public class RewardedVideoController : MonoBehaviour {
         }
     }
 
-    public int GetItemRewardMultiplierByIndex(int itemIndex)
+    public float GetItemRewardMultiplierByIndex(int itemIndex)
     {
-        return ((int)itemsRewardMultiplier[itemIndex]);
+        return itemsRewardMultiplier[itemIndex];
     }
 
     public bool CanBuy(int price)

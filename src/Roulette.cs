@@ -38,7 +38,7 @@ public class Roulette : MonoBehaviour {
         pastTime = PlayerPrefs.GetFloat("RouletteCD", freeCD);
         cd = freeCD - ((float)Timestamp(System.DateTime.Now) - pastTime);
         if (cd <= 0) {
-            coins = 1;
+            coins = Math.Max(coins, 1);
             freeRotateIn.gameObject.SetActive(false);
         } else {
             freeRotateIn.gameObject.SetActive(true);
@@ -97,7 +97,8 @@ public class Roulette : MonoBehaviour {
 	public void ApplyRotation () {
         SoundPlayer.Instance.PlaySound(SoundPlayer.Instance.sounds["Roulette"]);
 
-        PlayerPrefs.SetFloat("RouletteCD", (float)Timestamp(System.DateTime.Now));
+        if (cd <= 0)
+            PlayerPrefs.SetFloat("RouletteCD", (float)Timestamp(System.DateTime.Now));
 
         #region rand
         int rand = UnityEngine.Random.Range(0, 100);
@@ -124,7 +125,8 @@ public class Roulette : MonoBehaviour {
         AchieveManager.Instance.AddLevel(AchieveManager.Type.RouletteTaps, 1);
 
         isToGive = true;
-        coins--;
+        if (coins > 0)
+            coins--;
         theButton.isEnabled = false;
         cryButton.isEnabled = false;
         btnClose.isEnabled = false;

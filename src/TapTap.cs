@@ -40,7 +40,7 @@ public class TapTap : MonoBehaviour
 
         // Remaining ability time and cooldown survive restarts. Update saves both every frame.
         abitityTime = PlayerPrefs.GetFloat("TapTapLeft", 0);
-        if(abitityTime > 0) { isActive = true; }
+        if(abitityTime > 0) { isActive = true; deltaTime = 1.0f / (5 + myUpgrade.level / 5); }
 
         cooldown = PlayerPrefs.GetFloat("TapTapCD", 0);
         ctw = parent.GetComponent<CoinTweener>();
@@ -98,10 +98,12 @@ public class TapTap : MonoBehaviour
     void OnClick1(float xx = 1)
     {
         // Auto taps spawn a coin without the finger sprite. The flag is restored straight after.
+        // A tap outside the coin area spawns none, and an older coin is left as it is.
+        myCoin = null;
         isFinger = false;
         OnClick();
         isFinger = true;
-        myCoin.GetComponent<CoinJump>().x = xx;
+        if (myCoin) { myCoin.GetComponent<CoinJump>().x = xx; }
     }
 
     void OnPress(bool isPressed)
