@@ -51,14 +51,16 @@ public abstract class Play
     protected static void Wait(float seconds) => Engine.Run(seconds);
     protected static GameController Game => GameController.Instance;
 
-    /// <summary>What the game prints (sounds, videos, logs) while it acts.</summary>
+    /// <summary>What the game prints (sounds, videos, logs, exceptions) while it acts.</summary>
     protected static string Printed(Action act)
     {
         var old = Console.Out;
+        var oldError = Console.Error;
         var text = new StringWriter();
         Console.SetOut(text);
+        Console.SetError(text);
         try { act(); }
-        finally { Console.SetOut(old); }
+        finally { Console.SetOut(old); Console.SetError(oldError); }
         return text.ToString();
     }
 }

@@ -112,6 +112,17 @@ public class RaceTests : Play
         Assert.True(coin.position.y > y);
         Wait(5);
         Assert.Equal(4, Game.money);
+        // a coin that the pool handed out goes back to it once collected
+        var pool = Get<CoinTweener>("Game");
+        Click("TapTap");
+        var pooled = Find("Coin(Clone)").GetComponent<CoinJump>();
+        pooled.DestroyCoin();
+        pool.InstantiateCoin(null, null, Vector3.zero);
+        Engine.Click(pooled.gameObject);
+        Wait(1);
+        Assert.Equal(6, Game.money);
+        Assert.Same(pooled, Assert.Single(pool.inactiveCoins));
+        Assert.Empty(pool.activeCoins);
     }
 
     [Fact]
@@ -262,6 +273,10 @@ public class RaceTests : Play
         Assert.Equal(0.02f, Up(11).upgradeBoost, 4);
         Assert.Equal(1e5f - 2200 - 1125 - 424, Game.money, 1);
         Assert.Equal(2, PlayerPrefs.GetInt("Level3"));
+        // the racer upgrades' boost adds to the passive boost, and a new race keeps it
+        Assert.Equal(1 + Up(0).upgradeBoost + 5.5f, Game.globalPassiveBoost, 3);
+        Game.ResetEnemy();
+        Assert.Equal(1 + Up(0).upgradeBoost + 5.5f, Game.globalPassiveBoost, 3);
     }
 
     [Fact]
@@ -366,6 +381,12 @@ public class RaceTests : Play
         Click("UpgradesTab");
         Assert.True(Shown("CommonTitle") && Shown("Upgrade15") && Shown("PetTitle") && Shown("Upgrade21") && Shown("Widget0"));
         Assert.False(Shown("Upgrade16") || Shown("Upgrade22") || Shown("Widget1"));
+        // a level past one full cycle of eras
+        PlayerPrefs.SetInt("currentLevel", 14300 + 71);
+        Start();
+        Assert.Equal(1, Era.eraNum);
+        Assert.Equal(0.8f, Fill("EraCircle"), 4);
+        Assert.Equal("era_layer1_1", Sprite("Layer1"));
     }
 
     [Fact]

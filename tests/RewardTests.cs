@@ -37,10 +37,12 @@ public class RewardTests : Play
     public void CrystalUpgradeSpendsCrystals()
     {
         PlayerPrefs.SetInt("Crystals", 12);
+        PlayerPrefs.SetFloat("Money", 100);
         Start();
         Click("PremiumTab");
         Assert.True(Click("Upgrade7/Buy"));
         Assert.Equal(2, Game.crystals);
+        Assert.Equal(100, Game.money);
         Assert.Equal("2", Text("Crystals"));
         Assert.Equal(1, PlayerPrefs.GetInt("Level7"));
         Assert.Equal("LEVEL 1", Text("Upgrade7/Level"));
@@ -105,6 +107,12 @@ public class RewardTests : Play
         Assert.True(Click("AutoTaps"));
         Assert.True(Get<TapTap>("TapTap").isActive);
         Assert.Equal(4f, Achieve(AchieveManager.Type.PowerUps));
+        // auto taps while the finger is held below the floor line, where no coin spawns
+        Engine.Press(Find("TapTap"), true);
+        Input.mousePosition = new Vector3(360, 0, 0);
+        int taps = Game.totalClicks;
+        Assert.DoesNotContain("Exception", Printed(() => Wait(5)));
+        Assert.InRange(Game.totalClicks - taps, 20, 25);
     }
 
     [Fact]
@@ -204,6 +212,14 @@ public class RewardTests : Play
         Assert.Equal(1f, Achieve(AchieveManager.Type.RouletteTaps));
         Assert.False(Shown("Spin"));
         Clock("NextFreeSpin", 14400, "Next free spin in ");
+        // a coin granted while the free spin is due is kept for a second spin
+        PlayerPrefs.SetFloat("RouletteCD", Ago(E10, 14400));
+        Wait(0.1f);
+        Get<Roulette>("Roulette/Wheel").AddCoin(1);
+        Wait(0.1f);
+        Assert.True(Click("Spin"));
+        Wait(3.5f);
+        Assert.True(Shown("Spin"));
     }
 
     [Fact]
@@ -364,6 +380,10 @@ public class RewardTests : Play
         Assert.Equal(item.sprite, Get<UI2DSprite>("RoulettePrize/Picture").sprite2D);
         Assert.Equal(item.type == RewardManager.RewardType.money ? item.num : 0, Game.money);
         Assert.Equal(item.type == RewardManager.RewardType.crystals ? item.num : 0, Game.crystals);
+        // a paid spin takes no coin that the player doesn't hold
+        Get<Roulette>("Roulette/Wheel").AddCoin(1);
+        Wait(0.1f);
+        Assert.True(Shown("Spin"));
     }
 
     [Fact]
