@@ -78,8 +78,8 @@ public class Upgrade : MonoBehaviour
 
         if (level > 0)
         {
-            // car/pets/common grow linearly from basicBoost by level, boosters by basicBoost plus a
-            // step per level, and the rest geometrically. E.g. basicBoost 2, boostCoeff 1.5, level 3 gives
+            // car/pets/common grow linearly from level, boosters by basicBoost plus a step per
+            // level, and the rest geometrically. E.g. basicBoost 2, boostCoeff 1.5, level 3 gives
             // 2 * 1.5^2 = 4.5. Type 1 gets one extra factor.
             if (group == UpgradeManager.Group.car || group == UpgradeManager.Group.pets || group == UpgradeManager.Group.common)
             {
