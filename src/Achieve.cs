@@ -96,7 +96,7 @@ public class Achieve : MonoBehaviour
 			rewardAmount.text = ((rewardNum + 1) * 5).ToString();
 			if (level < levels[rewardNum])
 			{
-				btnGet.SetActive(value: false);
+				btnGet.SetActive(false);
 			}
 			else
 			{
@@ -105,7 +105,7 @@ public class Achieve : MonoBehaviour
 					UIController.Instance.ActivateNew(3, true);
 					isShow = false;
 				}
-				btnGet.SetActive(value: true);
+				btnGet.SetActive(true);
 			}
 			statusFill.fillAmount = level / levels[rewardNum];
 			label.text = achieveName + ": " + level.ToString("0") + "/" + levels[rewardNum].ToString("0");
@@ -125,7 +125,7 @@ public class Achieve : MonoBehaviour
 		else
 		{
 			rewardAmount.text = string.Empty;
-			btnGet.SetActive(value: false);
+			btnGet.SetActive(false);
 			statusFill.fillAmount = 1f;
 			label.text = achieveName + ": " + levels[4].ToString("0") + "/" + levels[4].ToString("0");
 			if (type == AchieveManager.Type.TotalGold)
@@ -138,7 +138,7 @@ public class Achieve : MonoBehaviour
 			}
 			for (int j = 0; j < dots.Length; j++)
 			{
-				dots[j].SetActive(value: true);
+				dots[j].SetActive(true);
 			}
 		}
 	}

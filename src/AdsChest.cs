@@ -47,7 +47,7 @@ public class AdsChest : MonoBehaviour
 
 	public void AdsYes()
 	{
-		confirmation.SetActive(value: false);
+		confirmation.SetActive(false);
 		SoundPlayer.Instance.PlaySound(SoundPlayer.Instance.sounds["Click"]);
 		AdMob.OnRewardedVideoShown += AfterAds;
 		AdMob.OnRewardedVideoNotShown += AbortedAds;
@@ -56,13 +56,13 @@ public class AdsChest : MonoBehaviour
 
 	public void AdsNo()
 	{
-		confirmation.SetActive(value: false);
+		confirmation.SetActive(false);
 		SoundPlayer.Instance.PlaySound(SoundPlayer.Instance.sounds["Click"]);
 	}
 
 	public void Click()
 	{
-		confirmation.SetActive(value: true);
+		confirmation.SetActive(true);
 		SoundPlayer.Instance.PlaySound(SoundPlayer.Instance.sounds["Click"]);
 	}
 

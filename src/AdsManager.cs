@@ -20,7 +20,7 @@ public class AdsManager : MonoBehaviour
 
 	public void OpenAdvPopup(bool isProf)
 	{
-		advMenu.SetActive(value: true);
+		advMenu.SetActive(true);
 		advTitleProf.SetActive(isProf);
 		advTitleMoon.SetActive(!isProf);
 	}
@@ -46,7 +46,7 @@ public class AdsManager : MonoBehaviour
 				TweenPosition component = deLorian.GetComponent<TweenPosition>();
 				component.ResetToBeginning();
 				component.PlayForward();
-				deLorian.SetActive(value: true);
+				deLorian.SetActive(true);
 			}
 			deTimer = 180f;
 		}
@@ -62,7 +62,7 @@ public class AdsManager : MonoBehaviour
 				TweenPosition component = earthMoon.GetComponent<TweenPosition>();
 				component.ResetToBeginning();
 				component.PlayForward();
-				earthMoon.SetActive(value: true);
+				earthMoon.SetActive(true);
 			}
 			emTimer = 35f;
 		}

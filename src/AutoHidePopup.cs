@@ -8,7 +8,7 @@ public class AutoHidePopup : MonoBehaviour
 	private IEnumerator Disable()
 	{
 		yield return new WaitForSeconds(timer);
-		base.gameObject.SetActive(value: false);
+		gameObject.SetActive(false);
 	}
 
 	private void OnEnable()
