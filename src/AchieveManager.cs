@@ -50,8 +50,8 @@ public class AchieveManager : MonoBehaviour
 		achieves = new Achieve[11];
 		for (int i = 0; i < 11; i++)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate(achievePrefab, par.gameObject.transform);
-			achieves[i] = gameObject.GetComponent<Achieve>();
+			GameObject newPanel = UnityEngine.Object.Instantiate(achievePrefab, par.gameObject.transform);
+			achieves[i] = newPanel.GetComponent<Achieve>();
 			achieves[i].type = (Type)i;
 			achieves[i].achieveName = achieveInfos[i].names;
 			achieves[i].icon.sprite2D = achieveInfos[i].icon;
@@ -60,7 +60,7 @@ public class AchieveManager : MonoBehaviour
 				achieves[i].levels[j] = achieveInfos[i].levels[j];
 			}
 			achieves[i].Load();
-			gameObject.GetComponent<UIDragScrollView>().scrollView = scrollView;
+			newPanel.GetComponent<UIDragScrollView>().scrollView = scrollView;
 		}
 		par.Reposition();
 	}

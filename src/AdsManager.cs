@@ -43,9 +43,9 @@ public class AdsManager : MonoBehaviour
 		{
 			if (!deLorian.activeInHierarchy)
 			{
-				TweenPosition component = deLorian.GetComponent<TweenPosition>();
-				component.ResetToBeginning();
-				component.PlayForward();
+				TweenPosition tween = deLorian.GetComponent<TweenPosition>();
+				tween.ResetToBeginning();
+				tween.PlayForward();
 				deLorian.SetActive(true);
 			}
 			deTimer = 180f;
@@ -59,9 +59,9 @@ public class AdsManager : MonoBehaviour
 		{
 			if (!earthMoon.activeInHierarchy)
 			{
-				TweenPosition component = earthMoon.GetComponent<TweenPosition>();
-				component.ResetToBeginning();
-				component.PlayForward();
+				TweenPosition tween = earthMoon.GetComponent<TweenPosition>();
+				tween.ResetToBeginning();
+				tween.PlayForward();
 				earthMoon.SetActive(true);
 			}
 			emTimer = 35f;

@@ -81,18 +81,18 @@ public class LockItem : MonoBehaviour {
         }
     }
 
-    private void UpdateLockUI(bool flag)
+    private void UpdateLockUI(bool available)
     {
         if (useGlobalLock)
         {
             if (RVC != null)
             {
-                RVC.UpdateLockUI(typeLock, flag);
+                RVC.UpdateLockUI(typeLock, available);
             }
         }
         else if (localLockUI != null)
         {
-            localLockUI.SetActive(!flag);
+            localLockUI.SetActive(!available);
         }
         else
         {

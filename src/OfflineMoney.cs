@@ -23,13 +23,10 @@ public class OfflineMoney : MonoBehaviour
 
     private void SetLabels(int val)
     {
-        float single = val * GameController.Instance.moneySmallMultiplier * GameController.Instance.globalPassiveBoost;
-        float single1 = single * 1;
-        float single2 = single * 2;
-        float single3 = single * 3;
-        x1.text = UIController.Instance.MoneyParser(single1);
-        x2.text = UIController.Instance.MoneyParser(single2);
-        x3.text = UIController.Instance.MoneyParser(single3);
+        float reward = val * GameController.Instance.moneySmallMultiplier * GameController.Instance.globalPassiveBoost;
+        x1.text = UIController.Instance.MoneyParser(reward);
+        x2.text = UIController.Instance.MoneyParser(reward * 2);
+        x3.text = UIController.Instance.MoneyParser(reward * 3);
     }
 
     private IEnumerator GoMoney()

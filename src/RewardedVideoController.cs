@@ -396,17 +396,16 @@ public class RewardedVideoController : MonoBehaviour {
         }
     }
 
-    public void UpdateLockUI(TypeOfLock typeLock, bool flag)
+    public void UpdateLockUI(TypeOfLock typeLock, bool available)
     {
         if(typeLock == TypeOfLock.Simple)
         {
-            // flag is the item's available state, so the lock overlay is hidden once the item is
-            // available.
-            simpleLockUI.SetActive(!flag);
+            // The lock overlay is hidden once the item is available.
+            simpleLockUI.SetActive(!available);
         }
         else if(typeLock == TypeOfLock.Shop)
         {
-            shopLockUI.SetActive(!flag);
+            shopLockUI.SetActive(!available);
         }
     }
 

@@ -219,13 +219,13 @@ public class SoundPlayer : MonoBehaviour
         }
     }
 
-    public void MuteSounds(bool flag)
+    public void MuteSounds(bool mute)
     {
         // Only the sources assigned in this array are muted. One-shot and loop objects made at
         // runtime are not in it.
         foreach (AudioSource source in sources)
         {
-            source.mute = flag;
+            source.mute = mute;
         }
     }
 

@@ -72,30 +72,30 @@ public class TapTap : MonoBehaviour
         Vector3 point = Camera.main.ScreenToViewportPoint(pos);
         int widthW = parentWidget.width;
         int heightW = parentWidget.height;
-        // Despite the names, height is the horizontal offset from the widget centre and width the
-        // vertical one. E.g. viewport x 0.75 in an 800-wide widget gives 0.75*800-400 = 200.
-        float height = point.x * widthW- widthW/2f;
-        float width = point.y * heightW- heightW/2f;
-        if (height <= (widthW / 2f) && height >= -(widthW / 2f) && width <= heightW / 2f)
+        // Offsets from the widget centre, e.g. viewport x 0.75 in an 800-wide widget gives
+        // 0.75*800-400 = 200.
+        float offsetX = point.x * widthW- widthW/2f;
+        float offsetY = point.y * heightW- heightW/2f;
+        if (offsetX <= (widthW / 2f) && offsetX >= -(widthW / 2f) && offsetY <= heightW / 2f)
         {
             // Taps lower than this line, 75 plus a term taken from the floor's y position, spawn
             // no coin.
-            if (width >= (75 + ctw.floor.transform.position.y * heightW / 2))
+            if (offsetY >= (75 + ctw.floor.transform.position.y * heightW / 2))
             {
                 myCoin = Instantiate<GameObject>(prefab, parent.transform);
-                myCoin.transform.localPosition = new Vector3(height, width, 0);
+                myCoin.transform.localPosition = new Vector3(offsetX, offsetY, 0);
 
                 if (isFinger)
                 {
                     GameObject tap = Instantiate<GameObject>(tapPrefab, parent.transform);
-                    tap.transform.localPosition = new Vector3(height, width, 0);
+                    tap.transform.localPosition = new Vector3(offsetX, offsetY, 0);
                 }
             }
         }
     }
 
 
-    void OnClick1(float xx = 1)
+    void AutoClick(float coinValue = 1)
     {
         // Auto taps spawn a coin without the finger sprite. The flag is restored straight after.
         // A tap outside the coin area spawns none, and an older coin is left as it is.
@@ -103,7 +103,7 @@ public class TapTap : MonoBehaviour
         isFinger = false;
         OnClick();
         isFinger = true;
-        if (myCoin) { myCoin.GetComponent<CoinJump>().x = xx; }
+        if (myCoin) { myCoin.GetComponent<CoinJump>().x = coinValue; }
     }
 
     void OnPress(bool isPressed)
@@ -195,7 +195,7 @@ public class TapTap : MonoBehaviour
                 if (timer <= 0)
                 {
                     // Range(0,10) excludes 10, so one auto tap in ten also spawns a coin.
-                    if (Random.Range(0, 10) == 0) { OnClick1(10); }
+                    if (Random.Range(0, 10) == 0) { AutoClick(10); }
 
                     GameController.Instance.TapMoney();
                     timer = deltaTime;

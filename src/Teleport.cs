@@ -27,9 +27,9 @@ public class Teleport : MonoBehaviour
         GameController.Instance.finish.GetComponent<MoveFinish>().teleportUsed = true;
         myEffect.SetActive(false);
         myEffect.SetActive(true);
-        float old = GameController.Instance.enemy.gameObject.transform.position.x;
-        float law = GameController.Instance.start.gameObject.transform.position.x;
-        float delta = old - law;
+        float enemyX = GameController.Instance.enemy.gameObject.transform.position.x;
+        float startX = GameController.Instance.start.gameObject.transform.position.x;
+        float delta = enemyX - startX;
         Vector3 newEnemyPos = GameController.Instance.enemy.gameObject.transform.position;
 
         GameController.Instance.finishSprite.leftAnchor.absolute = 1900;

@@ -319,7 +319,7 @@ public class Upgrade : MonoBehaviour
     /// <summary>
     /// Shows each frame for 0.1 s in order.
     /// </summary>
-    public IEnumerator nukeMethod()
+    public IEnumerator PlayBuyFrames()
     {
         for(int i = 0; i < animation.frames.Length; i++)
         {
@@ -330,7 +330,7 @@ public class Upgrade : MonoBehaviour
 
     void BuyAnimation()
     {
-        StartCoroutine(nukeMethod());
+        StartCoroutine(PlayBuyFrames());
     }
 
     public void UpdateBoost()
