@@ -38,7 +38,7 @@ public class FiftyTaps : MonoBehaviour {
         int timing = 15;
         for (int i = 0; i< (30 * timing); i++)
         {
-            StartCoroutine(Tap((float)1/timing * (float)i));
+            StartCoroutine(Tap(1f / timing * i));
         }
         // The 10 s cooldown is not saved, so a restart re-enables the buttons immediately.
         cooldown = 10;

@@ -30,7 +30,6 @@ public class Teleport : MonoBehaviour
         float enemyX = GameController.Instance.enemy.gameObject.transform.position.x;
         float startX = GameController.Instance.start.gameObject.transform.position.x;
         float delta = enemyX - startX;
-        Vector3 newEnemyPos = GameController.Instance.enemy.gameObject.transform.position;
 
         GameController.Instance.finishSprite.leftAnchor.absolute = 1900;
         GameController.Instance.startSprite.leftAnchor.absolute = 1900 - GameController.Instance.levelDistance;

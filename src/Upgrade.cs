@@ -65,8 +65,7 @@ public class Upgrade : MonoBehaviour
 
         for (int i = 0; i < level;i++)
         {
-            float newCost = res * CostCoeff(i);
-            res = newCost;
+            res *= CostCoeff(i);
         }
         return res;
     }

@@ -58,7 +58,7 @@ public class UpgradeManager : MonoBehaviour
             info.link.basicCost = info.basicCost;
             info.link.boostCoeff = info.boostCoeff;
             info.link.costCoeff = info.costCoeff;
-            info.link.myName.text = ((string)info.name);
+            info.link.myName.text = info.name;
             info.link.type = info.type;
             info.link.group = info.group;
             info.link.maxLevel = info.maxLevel;
